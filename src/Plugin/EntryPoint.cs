@@ -98,8 +98,7 @@ namespace Plugin
             {
                 try
                 {
-                    var disposable = subscriptions.Pop();
-                    disposable.Dispose();
+                    subscriptions.Pop().Dispose();
                 }
                 catch (InvalidComObjectException)
                 {
